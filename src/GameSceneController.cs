@@ -295,7 +295,7 @@ public class GameSceneController : MonoBehaviour {
         else if(name=="Replay")
         {
             Time.timeScale = 1;
-            Application.LoadLevel("GamePlay");
+            Application.LoadLevel("Gameplay");
 
             if (IntegrationManager.Instance)
                 IntegrationManager.Instance.OnReplayButton();
