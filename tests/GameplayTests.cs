@@ -9,7 +9,6 @@ public class GameplayTests
     [Fact]
     public void LevelSetupSwitchesOnTheSelectedLevelAndPlacesTheObjectiveCamera()
     {
-        LevelManager.selectedGun = 1;
         GameplayScene scene = Scenes.Load(1);
         LevelManager.selectedGun = 1;
         Missions mission = scene.levelManager.mission[0];
