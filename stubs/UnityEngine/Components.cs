@@ -58,7 +58,7 @@ namespace UnityEngine
 
         static List<SphereCollider> Spheres()
         {
-            return Scene.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<SphereCollider>().Where(s => s.enabled).ToList();
+            return Scene.Active<SphereCollider>().Where(s => s.enabled).ToList();
         }
 
         // The nearest sphere along the ray, skipping any the ray starts inside.
@@ -138,7 +138,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
 
-        public void Play() { Debug.Log("[sound] " + name + " plays " + (clip ? clip.name : "nothing")); }
+        public void Play() { PlayOneShot(clip); }
         public void Stop() { }
         public void PlayOneShot(AudioClip clip) { Debug.Log("[sound] " + name + " plays " + (clip ? clip.name : "nothing")); }
     }

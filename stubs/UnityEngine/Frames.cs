@@ -35,7 +35,7 @@ namespace UnityEngine
             Scene.CallAll("Update");
             Scene.RunDue();
             Scene.CallAll("LateUpdate");
-            foreach (AI.NavMeshAgent agent in Scene.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<AI.NavMeshAgent>().ToList())
+            foreach (AI.NavMeshAgent agent in Scene.Active<AI.NavMeshAgent>().ToList())
                 if (agent.enabled)
                     agent.Move();
             foreach (KeyValuePair<Object, float> d in Scene.destroys.Where(d => d.Value <= Time.time + Scene.Epsilon).ToList())
@@ -88,6 +88,12 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         internal static int frame;
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
+        // The components of type T on the scene's active objects.
+        internal static IEnumerable<T> Active<T>()
+        {
+            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>();
+        }
 
         internal static bool Running(MonoBehaviour s)
         {

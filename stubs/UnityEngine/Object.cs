@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Scene.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            return Scene.Active<T>().FirstOrDefault();
         }
     }
 
@@ -94,10 +94,10 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
-            for (Transform t = transform; t != null; t = t.parent)
-                if (t.gameObject.GetComponent<T>() != null)
-                    return t.gameObject.GetComponent<T>();
-            return default(T);
+            T found = default(T);
+            for (Transform t = transform; t != null && found == null; t = t.parent)
+                found = t.gameObject.GetComponent<T>();
+            return found;
         }
 
         public T[] GetComponentsInChildren<T>()
