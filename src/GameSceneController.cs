@@ -44,7 +44,8 @@ public class GameSceneController : MonoBehaviour {
         if (IntegrationManager.Instance)
             IntegrationManager.Instance.HideBanner();
 
-        IntegrationManager.Instance.SetCanvas(UIHud.transform.parent.gameObject);
+        if (IntegrationManager.Instance)
+            IntegrationManager.Instance.SetCanvas(UIHud.transform.parent.gameObject);
     }
 	
 	// Update is called once per frame
@@ -150,8 +151,8 @@ public class GameSceneController : MonoBehaviour {
 
         //Unlocking Next Objective
 
-        if (LevelManager.SelectedLevel == PlayerPrefs.GetInt("ObjectiveUnlock[0]") || LevelManager.SelectedLevel == PlayerPrefs.GetInt("ObjectiveUnlock[1]") ||
-            LevelManager.SelectedLevel == PlayerPrefs.GetInt("ObjectiveUnlock[2]"))
+        if (LevelManager.selectedMission == MainMenu_Controller.missionUnlock &&
+            LevelManager.SelectedLevel == PlayerPrefs.GetInt("ObjectiveUnlock[" + LevelManager.selectedMission + "]"))
         {
             //Mission 1
             if (MainMenu_Controller.objectiveUnlock[0] < 9)
@@ -225,7 +226,7 @@ public class GameSceneController : MonoBehaviour {
         // Ten levels per mission: mission 1, level 2 gives 1*10 + 2 + 1 = 13, which is odd, so the
         // rating popup shows.
         int currentLevel = LevelManager.selectedMission * 10 + LevelManager.SelectedLevel + 1;
-		if (currentLevel % 2 == 1)
+		if (currentLevel % 2 == 1 && IntegrationManager.Instance)
 		{
 			IntegrationManager.Instance.ShowRateUsPopUp();
 		}

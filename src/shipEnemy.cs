@@ -414,6 +414,7 @@ public class ShipEnemy : MonoBehaviour
            GunObject.AddComponent<Rigidbody>();
            GunObject.AddComponent<MeshCollider>().convex = true;
            GunObject.GetComponent<Rigidbody>().AddForce(Vector3.forward * hitForce, ForceMode.Impulse);
+           return;
        }
 
           // While a hit animation plays, more hits do not restart it or play another sound.
@@ -430,11 +431,10 @@ public class ShipEnemy : MonoBehaviour
               if (AudioManager && SoundControl.isSoundOn())
                   AudioManager.PlayOneShot(hitSounds[Random.Range(0, hitSounds.Length)]);
           }
-        // With Alerted false this passes false, so it only plays the announcement and sets the
-        // Animator flag off again.
+        // A hit that does not kill alerts the enemy.
         if (!Alerted)
         {
-            CanAlert(false);
+            CanAlert(true);
         }
     }
     /// <summary>
@@ -640,13 +640,12 @@ public class ShipEnemy : MonoBehaviour
                       if (Hit.collider.tag == "Player")
                       {
                           Debug.DrawRay(Muzzle.transform.position, pos * 200, Color.red, 5f);
-                          // The first frame that hits the player only caches FPSPlayer; damage
-                          // starts on the next hit.
+                          // FPSPlayer is cached on the first hit, which already deals damage.
                           if(!damagePlayerRef)
                           {
                               damagePlayerRef = Hit.transform.GetComponent<FPSPlayer>();
                           }
-                          else
+                          if(damagePlayerRef)
                           {
                               damagePlayerRef.ApplyDamage(damageTopPlayer, null, false);
                           }

@@ -55,8 +55,6 @@ public class EnemyTests
         scene.player.hitPoints = 1f;
         scene.targets[1].doFire();
         Scenes.RunScaled(0.3f);
-        Assert.Equal(1f, scene.player.hitPoints);
-        Scenes.RunScaled(0.2f);
         Assert.Equal(0.5f, scene.player.hitPoints);
         Scenes.RunScaled(0.2f);
         Assert.Equal(0f, scene.player.hitPoints);
@@ -94,6 +92,10 @@ public class EnemyTests
         Assert.Contains(enemy.transform, indicator.targets);
 
         HitPoint body = enemy.transform.Find("Body").GetComponent<HitPoint>();
+        enemy.TotalHelath = 150f;
+        body.ApplyDamage();
+        Assert.True(enemy.Alerted);
+        Assert.True(enemy.GetComponent<Animator>().GetBool("Alerted"));
         body.ApplyDamage();
         body.ApplyDamage();
         Assert.Equal(1, GameController.Instance.levelControl.Killcount);

@@ -173,6 +173,7 @@ public class GameplayTests
         Frames.Run(1f);
         PlayerPrefs.SetInt("ObjectiveUnlock[0]", 9);
         MainMenu_Controller.objectiveUnlock = new int[] { 9, 0, 0 };
+        LevelManager.SelectedLevel = 9;
         StringWriter output = new StringWriter();
         System.Console.SetOut(output);
         try
@@ -182,21 +183,28 @@ public class GameplayTests
                 Time.timeScale = 1;
                 scene.sceneController.isLevelComplete = true;
                 Frames.Run(5f);
-                Assert.Equal(replay, MainMenu_Controller.objectiveUnlock[1]);
+                Assert.Equal(0, MainMenu_Controller.objectiveUnlock[1]);
                 Assert.Equal(1, MainMenu_Controller.missionUnlock);
                 Assert.Equal(1, PlayerPrefs.GetInt("MissionUnlock"));
             }
-            Assert.Contains("rate us", output.ToString());
+            Assert.DoesNotContain("rate us", output.ToString());
 
-            output.GetStringBuilder().Clear();
-            LevelManager.SelectedLevel = 1;
+            LevelManager.selectedMission = 1;
+            LevelManager.SelectedLevel = 0;
             Time.timeScale = 1;
             scene.sceneController.isLevelComplete = true;
             Frames.Run(5f);
-            Assert.Equal(2, MainMenu_Controller.objectiveUnlock[1]);
-            Assert.Equal(2, PlayerPrefs.GetInt("ObjectiveUnlock[1]"));
+            Assert.Equal(1, MainMenu_Controller.objectiveUnlock[1]);
+            Assert.Equal(1, PlayerPrefs.GetInt("ObjectiveUnlock[1]"));
+            Assert.Contains("rate us", output.ToString());
+
+            // Replaying mission 1's level 0 while mission 3's counter is still 0 unlocks nothing.
+            LevelManager.selectedMission = 0;
+            Time.timeScale = 1;
+            scene.sceneController.isLevelComplete = true;
+            Frames.Run(5f);
+            Assert.Equal(new[] { 9, 1, 0 }, MainMenu_Controller.objectiveUnlock);
             Assert.Equal(1, MainMenu_Controller.missionUnlock);
-            Assert.DoesNotContain("rate us", output.ToString());
         }
         finally
         {
