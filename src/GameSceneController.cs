@@ -42,10 +42,10 @@ public class GameSceneController : MonoBehaviour {
 
         //Integration Method
         if (IntegrationManager.Instance)
+        {
             IntegrationManager.Instance.HideBanner();
-
-        if (IntegrationManager.Instance)
             IntegrationManager.Instance.SetCanvas(UIHud.transform.parent.gameObject);
+        }
     }
 	
 	// Update is called once per frame
