@@ -218,7 +218,7 @@ public class ActionCamera : MonoBehaviour
 
     {
 
-        bullet = (GameObject)Instantiate(Bullet, BulletInstTransform.position, Quaternion.identity);
+        bullet = Instantiate(Bullet, BulletInstTransform.position, Quaternion.identity);
 
         if (SoundControl.isSoundOn())
 
@@ -238,7 +238,7 @@ public class ActionCamera : MonoBehaviour
 
         LastCamPosition = GameController.Instance.levelControl.lastCameraPos;
 
-        bullet.GetComponent<BulletTravel>().BulletPoints[0] = BulletInstTransform;
+        bulletTravel.BulletPoints[0] = BulletInstTransform;
 
         Camera.SetActive(true);
 
@@ -248,13 +248,13 @@ public class ActionCamera : MonoBehaviour
 
         CanvasObj.SetActive(false);
 
-        Camera.transform.position = new Vector3(cameraInstTransform.position.x, cameraInstTransform.position.y, cameraInstTransform.position.z);
+        Camera.transform.position = cameraInstTransform.position;
 
         Camera.transform.LookAt(bullet.transform.position);
 
         yield return new WaitForSeconds(0.0015f);
 
-        GameObject BulletEffect = (GameObject)Instantiate(BulletParticles, BulletInstTransform.position, Quaternion.identity);
+        Instantiate(BulletParticles, BulletInstTransform.position, Quaternion.identity);
 
         bulletTravel.BulletSpeed = 10;
 
@@ -270,7 +270,7 @@ public class ActionCamera : MonoBehaviour
 
         // Read after the waits so the bullet's raycast has had frames to set fromDistance; it
         // stays 0 if no enemy was hit, which picks the Maxi threshold.
-        FromDistanceTotal = (bulletTravel.fromDistance);
+        FromDistanceTotal = bulletTravel.fromDistance;
 
         if (FromDistanceTotal <= 40)
 

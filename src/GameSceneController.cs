@@ -29,7 +29,6 @@ public class GameSceneController : MonoBehaviour {
 	int score;
 	public Slider fovSlider;
 	public Text SliderText;
-	float temp;
 
     // Use this for initialization
     void Start () {
@@ -368,7 +367,7 @@ public class GameSceneController : MonoBehaviour {
 
         // Stops the camera lerp in LevelManager.Update before the objective camera is turned off.
         Singleton<GameController>.Instance.L_Manager.lerpCheck = false;
-        var llf = (GameObject)Instantiate(levelLoadFadeObj);
+        var llf = Instantiate(levelLoadFadeObj);
         llf.GetComponent<LevelLoadFade>().FadeAndLoadLevel(Color.black, 2, true);
         Singleton<GameController>.Instance.L_Manager.weaponCamera.SetActive(true);
         Singleton<GameController>.Instance.L_Manager.objectiveCamera.gameObject.SetActive(false);
@@ -409,10 +408,8 @@ public class GameSceneController : MonoBehaviour {
 	{
 		Singleton<GameController>.Instance.weaponBehave.zoomFOV=fovSlider.value;
 		
-		temp=fovSlider.value;
-		temp=Mathf.Round(temp);
 		// Shows the rounded zoom as, for example, "X 4.00" while the weapon keeps the raw slider
 		// value.
-		SliderText.text="X "+temp+((".00").ToString());
+		SliderText.text="X "+Mathf.Round(fovSlider.value)+".00";
 	}
 }

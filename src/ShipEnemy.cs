@@ -287,7 +287,7 @@ public class ShipEnemy : MonoBehaviour
         GameController.Instance.AMDSystem.CloseDoor();
         yield return new WaitForSeconds(1f);
         Anim.applyRootMotion = false;
-        transform.transform.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
+        transform.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = true;
         Anim.SetFloat("Idle_ID", 0f);
         yield return new WaitForSeconds(1f);
         if (GameController.Instance.actCam.StartActionCamera == false)
@@ -739,7 +739,7 @@ public class ShipEnemy : MonoBehaviour
             // The push points away from the player, so the ragdoll falls away from the shooter.
             Vector3 pos = transform.position - PlayerTaregt.position;
 
-            GameObject dPref =(GameObject)Instantiate(deadReplacement, transform.position, transform.rotation);
+            GameObject dPref = Instantiate(deadReplacement, transform.position, transform.rotation);
 
             Transform[] allChildren = dPref.GetComponentsInChildren<Transform>();
 
