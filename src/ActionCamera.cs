@@ -78,7 +78,7 @@ public class ActionCamera : MonoBehaviour
     float FromDistanceTotal;
     public float lastStepDistanceMini;
     public float lastStepDistanceMaxi;
-    float lastDistanceRemaingCheck;
+    float lastDistanceRemainingCheck;
 
     public Vector3 LastCamPosition;
 
@@ -124,8 +124,8 @@ public class ActionCamera : MonoBehaviour
         {
 
             // Advances at most one stage per frame and never into the last entry, and only while
-            // the bullet is still farther from the enemy than lastDistanceRemaingCheck.
-            if (CurrentStep < (actioncamsettings.Length - 1) && bulletTravel.fromDistance > lastDistanceRemaingCheck)
+            // the bullet is still farther from the enemy than lastDistanceRemainingCheck.
+            if (CurrentStep < (actioncamsettings.Length - 1) && bulletTravel.fromDistance > lastDistanceRemainingCheck)
 
             {
 
@@ -153,7 +153,7 @@ public class ActionCamera : MonoBehaviour
 
             }
 
-            else if (CurrentStep < (actioncamsettings.Length) && (bulletTravel.fromDistance < lastDistanceRemaingCheck))
+            else if (CurrentStep < (actioncamsettings.Length) && (bulletTravel.fromDistance < lastDistanceRemainingCheck))
 
             {
 
@@ -276,7 +276,7 @@ public class ActionCamera : MonoBehaviour
 
         {
 
-            lastDistanceRemaingCheck = lastStepDistanceMaxi;
+            lastDistanceRemainingCheck = lastStepDistanceMaxi;
 
         }
 
@@ -284,7 +284,7 @@ public class ActionCamera : MonoBehaviour
 
         {
 
-            lastDistanceRemaingCheck = lastStepDistanceMini;
+            lastDistanceRemainingCheck = lastStepDistanceMini;
 
         }
 

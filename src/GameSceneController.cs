@@ -12,7 +12,7 @@ public class GameSceneController : MonoBehaviour {
     public bool isLevelFailed, isLevelComplete;
     public float totalGold,totalScore;
     public Text goldText, scoreText,headShotText;
-    float CurrnetEarnGold, CurrnetEarnScore;
+    float CurrentEarnGold, CurrentEarnScore;
     public GameObject PauseDia;
     public static bool nextLevelCheck;
     public GameObject ObjectiveDia, UIHud, levelLoadFadeObj,levelObjects;
@@ -23,7 +23,7 @@ public class GameSceneController : MonoBehaviour {
     public AudioSource GameplayMusic, gamePlaySounds;
     public AudioClip buttonPressSound, typingSound;
     public AudioClip levelCompleteMusic, LevelFailedMusic;
-    int ramdonCheck;
+    int randomCheck;
     int once;
     int once1;
 	int score;
@@ -262,7 +262,7 @@ public class GameSceneController : MonoBehaviour {
     }
 
     //Innoscent Kill
-    IEnumerator inoscentKill()
+    IEnumerator innocentKill()
     {
         // The 3 second delay lets the kill play out before the fail flag is picked up by Update.
         yield return new WaitForSeconds(3.0f);
@@ -272,7 +272,7 @@ public class GameSceneController : MonoBehaviour {
 
     public void innoscentKillLevelFailed()
     {
-        StartCoroutine(inoscentKill());
+        StartCoroutine(innocentKill());
     }
 
     //Button Pressing in Gameplay scene

@@ -8,7 +8,7 @@ using System.Collections;
 public class LevelManager : MonoBehaviour {
     public Transform MainCamera;
 	public bool istestMood;
-	//For testting mood change the these p
+	//For testing mode change these
 	public int TestMission;
 	public int testLevel;
 

@@ -181,7 +181,7 @@ public class ShipEnemy : MonoBehaviour
         }
         else if(breifCase.Equals(BreifCaseType.Talking))
         {
-            StartCoroutine(DoTAlking());
+            StartCoroutine(DoTalking());
         }
         else if (breifCase.Equals(BreifCaseType.InCar))
         {
@@ -253,7 +253,7 @@ public class ShipEnemy : MonoBehaviour
         Anim.SetBool("isRun", true);
         Agent.speed = 2.5f;
     }
-    IEnumerator DoTAlking()
+    IEnumerator DoTalking()
     {
         yield return new WaitForSeconds(0f);
         doIdle();
@@ -268,13 +268,13 @@ public class ShipEnemy : MonoBehaviour
         yield return new WaitForSeconds(0f);
         doIdle();
         yield return new WaitForSeconds(12f);
-        StartCoroutine(DoexitinfCar());
+        StartCoroutine(DoExitingCar());
     }
     /// <summary>
     /// Root motion moves the body out of the car while the agent is off; the agent is enabled only
     /// after the door closes.
     /// </summary>
-    IEnumerator DoexitinfCar()
+    IEnumerator DoExitingCar()
     {
         yield return new WaitForSeconds(0f);
         Anim.SetTrigger("OpenDoor");
